@@ -1,0 +1,26 @@
+// The host's part, and no more: builds Shared.Tools from the settings, then opens the screen or
+// runs the print job named on the command line.
+using System;
+using System.Configuration;
+using System.Windows.Forms;
+
+namespace Host
+{
+    static class Program
+    {
+        [STAThread]
+        static int Main(string[] args)
+        {
+            var settings = ConfigurationManager.AppSettings;
+            var tools = new Shared.Tools(settings["Connection"], settings["LoginName"], settings["ApplicationName"],
+                AppDomain.CurrentDomain.BaseDirectory);
+            tools.StatusChanged += (s, e) => Console.WriteLine(tools.StatusText);
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                default:
+                    Console.WriteLine("usage: Host.exe COMMAND");
+                    return 2;
+            }
+        }
+    }
+}
