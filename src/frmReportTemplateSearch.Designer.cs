@@ -148,6 +148,7 @@ namespace CustomReportsInt {
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Report Template Search";
+            this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmReportTemplateSearch_KeyDown);
             this.Load += new System.EventHandler(this.frmReportTemplateSearch_Load);
             this.panel1.ResumeLayout(false);

@@ -17,8 +17,20 @@ namespace Host
             tools.StatusChanged += (s, e) => Console.WriteLine(tools.StatusText);
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "templates":
+                    Application.Run(new CustomReportsInt.frmReportTemplate(ref tools));
+                    return 0;
+                case "rdlc-templates":
+                    Application.Run(new CustomReportsInt.frmRptTemplateDetails(ref tools));
+                    return 0;
+                case "template-map":
+                    Application.Run(new CustomReportsInt.frmReportTemplateMap(ref tools));
+                    return 0;
+                case "field-mapping":
+                    Application.Run(new CustomReportsInt.frmFieldMapping(ref tools));
+                    return 0;
                 default:
-                    Console.WriteLine("usage: Host.exe COMMAND");
+                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping");
                     return 2;
             }
         }
