@@ -3,6 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+export BROWSER=true   # the system viewer that View opens (xdg-open) does nothing here
 dotnet build -nologo -v q tests/Tests.csproj
 dotnet build -nologo -v q examples/Host/Host.csproj
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

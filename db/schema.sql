@@ -66,7 +66,7 @@ CREATE TABLE TEMPLATE_MST (TEMPLATE_ID integer NOT NULL, FILE_ID integer, TEMPLA
   REPORT_FOOTER_PRESENT integer, PAGE_FOOTER_PRESENT integer);
 
 -- The file store of Utilities.DocumentTools, keyed by FILE_ID
-CREATE TABLE FILE_STORE (FILE_ID integer NOT NULL, FILE_NAME varchar, FILE_DATA bytea);
+CREATE TABLE FILE_STORE (FILE_ID serial PRIMARY KEY, FILE_NAME varchar, FILE_DATA bytea);
 
 -- TP_SET 'login', transId: fills the login's TP_PROJECT_DET row for that transmittal
 -- (the project's custom columns CUST_COL_4..6 have no source in this database and stay empty)

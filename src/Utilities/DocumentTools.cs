@@ -22,8 +22,7 @@ namespace Utilities
         {
             try
             {
-                object oId = Run("INSERT INTO FILE_STORE (FILE_ID, FILE_NAME, FILE_DATA) " +
-                    "SELECT coalesce(MAX(FILE_ID), 0) + 1, @name, @data FROM FILE_STORE RETURNING FILE_ID",
+                object oId = Run("INSERT INTO FILE_STORE (FILE_NAME, FILE_DATA) VALUES (@name, @data) RETURNING FILE_ID",
                     "name", Path.GetFileName(vsSourcePath), "data", File.ReadAllBytes(vsSourcePath));
                 riFileId = Convert.ToInt32(oId);
                 return 1;
@@ -89,7 +88,10 @@ namespace Utilities
                 string sName = Path.Combine(Path.GetTempPath(), viFileId + " " +
                     Run("SELECT FILE_NAME FROM FILE_STORE WHERE FILE_ID = @id", "id", viFileId));
                 if (Copy_File(viFileId, ref sName, ref rsErr) != 1) return -1;
-                Process.Start(sName);
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", "\"" + sName + "\"");
+                else
+                    Process.Start(sName);
                 return 1;
             }
             catch (Exception ex)
