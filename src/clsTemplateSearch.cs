@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace CustomReportsInt
@@ -24,7 +25,11 @@ namespace CustomReportsInt
             {
                 using (frmReportTemplateSearch oSearch = new frmReportTemplateSearch(ref oTools))
                 {
+                    // Under Mono a dialog that ends by hiding itself leaves the other windows
+                    // disabled, so they are enabled again here.
+                    Form[] oEnabled = Application.OpenForms.Cast<Form>().Where(f => f.Enabled).ToArray();
                     oSearch.ShowDialog();
+                    foreach (Form oForm in oEnabled) oForm.Enabled = true;
                     roDs = oSearch.bClick && oSearch.coDs != null ? oSearch.coDs : Empty();
                 }
                 return 1;

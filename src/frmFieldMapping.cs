@@ -625,8 +625,9 @@ namespace CustomReportsInt
 				oDsReportTemp.Tables[0].Columns.Add("LOCKED_BY",typeof(System.String));
 				oDsReportTemp.AcceptChanges();
 				
-				// Only the first returned row is used. Its template id, template id for the
-				// queries, and report id drive every later query on this form.
+				// Only the first returned row is used. Its RPT_TEMPLATE_ID (kept in the Tag)
+				// addresses the mapping rows and the lock, its TEMPLATE_ID the layout fields, and
+				// its REPORT_ID the report fields.
 				txtReportTemplateDescr.Tag=System.Convert.ToInt32(oDsReportTemp.Tables[0].Rows[0]["RPT_TEMPLATE_ID"].ToString());
 				txtReportTemplateDescr.Text=oDsReportTemp.Tables[0].Rows[0]["RPT_TEMP_DESCR"].ToString();
 				iTemplateId=System.Convert.ToInt32(oDsReportTemp.Tables[0].Rows[0]["TEMPLATE_ID"].ToString());
@@ -815,7 +816,7 @@ namespace CustomReportsInt
 				arrayList_SQL.Capacity =0;
 				
 				//First check for duplicate in RPT_FIELD_MAP for selected Template
-				strsqlQuery[0]="*, SELECT COUNT(*) FROM RPT_FIELD_MAP WHERE RPT_TEMPLATE_ID = "+ iTemplateId + "";
+				strsqlQuery[0]="*, SELECT COUNT(*) FROM RPT_FIELD_MAP WHERE RPT_TEMPLATE_ID = "+ txtReportTemplateDescr.Tag + "";
 				// The mapping is saved as a full rewrite. Any existing rows for the template are
 				// deleted, one row per layout field is inserted, and custom properties are then
 				// applied as UPDATEs on those new rows.
@@ -834,7 +835,7 @@ namespace CustomReportsInt
 					// The DELETE is queued first in the batch, so the INSERTs below never meet the
 					// old rows for this template.
 					arrayList_SQL.Capacity=arrayList_SQL.Capacity + 1;
-					ssql="DELETE FROM RPT_FIELD_MAP WHERE RPT_TEMPLATE_ID = "+ iTemplateId+ "";
+					ssql="DELETE FROM RPT_FIELD_MAP WHERE RPT_TEMPLATE_ID = "+ txtReportTemplateDescr.Tag+ "";
 					arrayList_SQL.Add(ssql);
 				}
 
@@ -854,7 +855,7 @@ namespace CustomReportsInt
 					// Every layout field gets a row, even an unmapped one, which is stored as
 					// FIELD_ID 0 with DOCUMENT 0. The custom-property UPDATEs further down rely on
 					// these rows existing, so they must stay queued after the INSERTs.
-					ssql="INSERT INTO RPT_FIELD_MAP (XSD_FIELD_ID,RPT_TEMPLATE_ID,FIELD_ID,DOCUMENT) VALUES (" + System.Convert.ToInt32(oDsXSDMapping.Tables[0].Rows[iStrCount]["XSD_FIELD_ID"].ToString()) + ",  " + iTemplateId + ",  " + iXSDFieldID + ",  0)";
+					ssql="INSERT INTO RPT_FIELD_MAP (XSD_FIELD_ID,RPT_TEMPLATE_ID,FIELD_ID,DOCUMENT) VALUES (" + System.Convert.ToInt32(oDsXSDMapping.Tables[0].Rows[iStrCount]["XSD_FIELD_ID"].ToString()) + ",  " + txtReportTemplateDescr.Tag + ",  " + iXSDFieldID + ",  0)";
 					arrayList_SQL.Add(ssql);
 			
 				}
@@ -911,7 +912,7 @@ namespace CustomReportsInt
 							dsMapDetails.Tables[0].PrimaryKey = new DataColumn[]{
 																					dsMapDetails.Tables[0].Columns["CL_ID"] , 
 																					dsMapDetails.Tables[0].Columns["CH_ID"] ,
-	                                                                                dsMapDetails.Tables[0].Columns["DOCUMENT"] ,
+	                                                                                dsMapDetails.Tables[0].Columns["CUST_DOC_PROJ"] ,
 	                                                                            };
 						}
 						catch(Exception ex)
@@ -962,7 +963,7 @@ namespace CustomReportsInt
                      
 							// The UPDATE targets the row inserted above for the same XSD_FIELD_ID.
 							// It sets the class/characteristic pair and the Document/Order choice.
-							ssql="Update RPT_FIELD_MAP Set XSD_FIELD_ID = " + System.Convert.ToInt32(dsMapDetails.Tables[0].Rows[iSel_Count]["XSD_FIELD_ID"].ToString()) + ", CL_ID = " + iCLID + ",CH_ID = " + iCHID +  ", DOCUMENT = " + iDOCUMENT + " Where RPT_TEMPLATE_ID = "   + iTemplateId + " AND XSD_FIELD_ID = "+ iXSdFieldIdCustom +"";
+							ssql="Update RPT_FIELD_MAP Set XSD_FIELD_ID = " + System.Convert.ToInt32(dsMapDetails.Tables[0].Rows[iSel_Count]["XSD_FIELD_ID"].ToString()) + ", CL_ID = " + iCLID + ",CH_ID = " + iCHID +  ", DOCUMENT = " + iDOCUMENT + " Where RPT_TEMPLATE_ID = "   + txtReportTemplateDescr.Tag + " AND XSD_FIELD_ID = "+ iXSdFieldIdCustom +"";
 							arrayList_SQL.Add(ssql);
 																				
 						}
@@ -998,7 +999,7 @@ namespace CustomReportsInt
 							// This is the same duplicate guard as in the conflict branch. Two
 							// layout fields mapped to one class/characteristic/document
 							// combination stop the save.
-							dsMapDetails.Tables[0].PrimaryKey = new DataColumn[]{dsMapDetails.Tables[0].Columns["CL_ID"] , dsMapDetails.Tables[0].Columns["CH_ID"] , dsMapDetails.Tables[0].Columns["DOCUMENT"]};
+							dsMapDetails.Tables[0].PrimaryKey = new DataColumn[]{dsMapDetails.Tables[0].Columns["CL_ID"] , dsMapDetails.Tables[0].Columns["CH_ID"] , dsMapDetails.Tables[0].Columns["CUST_DOC_PROJ"]};
 						}
 						catch(Exception ex)
 						{
@@ -1041,7 +1042,7 @@ namespace CustomReportsInt
 							}
 							iDOCUMENT=System.Convert.ToInt32(dsMapDetails.Tables[0].Rows[iSel_Count]["CUST_DOC_PROJ"].ToString());
 							arrayList_SQL.Capacity=arrayList_SQL.Capacity + 1;
-							ssql="Update RPT_FIELD_MAP Set XSD_FIELD_ID = " + System.Convert.ToInt32(dsMapDetails.Tables[0].Rows[iSel_Count]["XSD_FIELD_ID"].ToString()) + ", CL_ID = " + iCLID  + ",CH_ID = " + iCHID  +  ", DOCUMENT = "+ iDOCUMENT + " Where RPT_TEMPLATE_ID = "   + iTemplateId + " AND XSD_FIELD_ID = "+ iXSdFieldIdCustom +"";
+							ssql="Update RPT_FIELD_MAP Set XSD_FIELD_ID = " + System.Convert.ToInt32(dsMapDetails.Tables[0].Rows[iSel_Count]["XSD_FIELD_ID"].ToString()) + ", CL_ID = " + iCLID  + ",CH_ID = " + iCHID  +  ", DOCUMENT = "+ iDOCUMENT + " Where RPT_TEMPLATE_ID = "   + txtReportTemplateDescr.Tag + " AND XSD_FIELD_ID = "+ iXSdFieldIdCustom +"";
 							arrayList_SQL.Add(ssql);																				
 						}
 
@@ -1073,9 +1074,9 @@ namespace CustomReportsInt
 				strsql=new string[1];
 				strsqlResult=new string[1];;
 				//Add the query to unlock the record
-				strsql[0]="UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY= NULL ,LOCKED_ON=NULL WHERE RPT_TEMPLATE_ID="+ iTemplateId + "";
+				strsql[0]="UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY= NULL ,LOCKED_ON=NULL WHERE RPT_TEMPLATE_ID="+ txtReportTemplateDescr.Tag + "";
 
-				iResult=oTools.ExecuteSQL(this.oTools.ApplicationName,strsql,ref strsqlResult,ref serrDescription);
+				iResult=oTools.ExecuteSQL(this.oTools.Native,strsql,ref strsqlResult,ref serrDescription);
 				if(iResult != 1)
 				{	
 					MessageBox.Show(serrDescription,oTools.ApplicationName ,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
@@ -1234,8 +1235,8 @@ namespace CustomReportsInt
 				// The lock is taken only when no one holds it, because of the LOCKED_BY IS NULL
 				// condition. Two users pressing Edit at the same time cannot both pass the check
 				// on the result that follows.
-				sSql[0]=" UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY='"+ (oTools.LoginName ?? "").Replace("'", "''") + "',LOCKED_ON='"+ (currentDatetime ?? "").Replace("'", "''") + "' WHERE RPT_TEMPLATE_ID=" + iTemplateId + " AND LOCKED_BY IS NULL";
-				iResult=oTools.ExecuteSQL(this.oTools.ApplicationName , sSql , ref sResult , ref serrDescription);
+				sSql[0]=" UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY='"+ (oTools.LoginName ?? "").Replace("'", "''") + "',LOCKED_ON='"+ (currentDatetime ?? "").Replace("'", "''") + "' WHERE RPT_TEMPLATE_ID=" + txtReportTemplateDescr.Tag + " AND LOCKED_BY IS NULL";
+				iResult=oTools.ExecuteSQL(this.oTools.Native , sSql , ref sResult , ref serrDescription);
 				if (iResult != 1)
 				{
 					MessageBox.Show(serrDescription,this.oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
@@ -1269,6 +1270,9 @@ namespace CustomReportsInt
 				// The row is located through the selected node's XSD_FIELD_ID, using the primary
 				// key set when the grid was filled. Any exception here is swallowed, and the row
 				// stays unchanged.
+				// Only a change in the property column sets the custom property; the
+				// Document/Project choice is already in the row.
+				if (e.Column != treeListColumn3) return;
 				DataRow dr=oDsXSDCustomMapping.Tables[0].Rows.Find(xtlReportTemplateCustomProperties.Selection[0]["XSD_FIELD_ID"]);
 				dr["CUSTOM_KEY_ID"]=e.Value;
 				dr.AcceptChanges();
