@@ -218,7 +218,7 @@ namespace CustomReportsInt
                 // TP_SET runs for this login and transmittal before any read. If it fails, nothing
                 // is queried and -1 is returned.
                 saSQL[0] = "TP_SET '" + oTools.CompileSQL(oTools.LoginName) + "'," + iTransmittalID;
-                iRetVal = oTools.ExecuteSQL(oTools.Native,saSQL, ref sErrs, ref sErr);
+                iRetVal = oTools.ExecuteSQL(oTools.Native,saSQL, ref sErrs, ref rsErr);
                 if (iRetVal != 1) goto CleanUp;
 
          
@@ -285,7 +285,7 @@ namespace CustomReportsInt
                     "WHERE TRANSMITTAL_MST.TRANS_ID =  "+ iTransmittalID + "";
                 
 
-                iRetVal = oTools.GetData(oTools.Native, saCommand, ref oDsTrans, ref sErr);
+                iRetVal = oTools.GetData(oTools.Native, saCommand, ref oDsTrans, ref rsErr);
                 if (iRetVal != 1) goto CleanUp;
 
                 // The four result tables must arrive in the order of saCommand. Table 0 is the
@@ -553,17 +553,17 @@ namespace CustomReportsInt
 
                         // The report must be loaded and refreshed on oRep before ExportReport
                         // renders it. Render works on whatever LocalReport currently holds.
-                        iRetVal = InitialiseReport(oTools.ApplicationPath + "\\TransmittalPrint.rdlc", "Transmittal_TS_Table0", oDsTrans, oParams, ref sErr);
+                        iRetVal = InitialiseReport(oTools.ApplicationPath + "\\TransmittalPrint.rdlc", "Transmittal_TS_Table0", oDsTrans, oParams, ref rsErr);
                         if (iRetVal != 1) goto CleanUp;
                         
-                        iRetVal = ExportReport(Shared.Enumerators.ReportExportFormat.ExportFormat.PDF, sPathAndFileName, ref sErr);
+                        iRetVal = ExportReport(Shared.Enumerators.ReportExportFormat.ExportFormat.PDF, sPathAndFileName, ref rsErr);
                         if (iRetVal != 1) goto CleanUp;
                    
                 }
                 else
                 {
                     oTools.Msg("Generating Report Please Wait...");
-                    iRetVal = oReportPrint.ShowReport(oTools.ApplicationPath + "\\TransmittalPrint.rdlc", "Transmittal_TS_Table0", oDsTrans, oParams, ref sErr);
+                    iRetVal = oReportPrint.ShowReport(oTools.ApplicationPath + "\\TransmittalPrint.rdlc", "Transmittal_TS_Table0", oDsTrans, oParams, ref rsErr);
                     if (iRetVal != 1) goto CleanUp;
 
                 }

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using Xunit;
 
 namespace CustomReportsInt.Tests
@@ -11,11 +10,10 @@ namespace CustomReportsInt.Tests
         public static readonly string Connection = Environment.GetEnvironmentVariable("CR_CONNECTION")
             ?? "Host=127.0.0.1;Port=5433;Username=postgres;Database=customreports";
 
-        public static Shared.Tools Tools(string login = "admin")
+        /// <summary>The host's Tools; the application folder is the tests' own, which holds the report files.</summary>
+        public static Shared.Tools Tools(string login = "admin", string folder = null)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "cr-tests");
-            Directory.CreateDirectory(folder);
-            return new Shared.Tools(Connection, login, "Custom Reports", folder);
+            return new Shared.Tools(Connection, login, "Custom Reports", folder ?? AppDomain.CurrentDomain.BaseDirectory);
         }
 
         public static void Exec(params string[] sql)

@@ -29,8 +29,27 @@ namespace Host
                 case "field-mapping":
                     Application.Run(new CustomReportsInt.frmFieldMapping(ref tools));
                     return 0;
+                case "print":
+                {
+                    string path = "", err = "";
+                    if (new CustomReportsInt.TransPrint(ref tools, int.Parse(args[1])).TransmittalPrint(ref path, ref err) == 1) return 0;
+                    Console.WriteLine(err);
+                    return 1;
+                }
+                case "print-pdf":
+                {
+                    string path = "", err = "";
+                    var viewer = new Microsoft.Reporting.WinForms.ReportViewer();
+                    if (new CustomReportsInt.TransPrint(ref tools, int.Parse(args[1]), args[2], ref viewer).TransmittalPrint(ref path, ref err) != 1)
+                    {
+                        Console.WriteLine(err);
+                        return 1;
+                    }
+                    Console.WriteLine(path);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping");
+                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping | print TRANS_ID | print-pdf TRANS_ID DATE");
                     return 2;
             }
         }

@@ -1,0 +1,2 @@
+// The maker's report library; TransPrint imports its namespace and uses none of its types.
+namespace WrenchReports { }
