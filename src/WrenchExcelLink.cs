@@ -298,11 +298,10 @@ namespace CustomReportsInt
                 // not launch a second Excel.
                 if (moExcelApp == null)
                 {
-                    Type objClassType;
-                    // This resolves the registered Excel ProgID. Creating the instance starts a
-                    // new Excel process, which the class keeps until QuitApplication.
-                    objClassType = Type.GetTypeFromProgID("Excel.Application");
-                    moExcelApp = Activator.CreateInstance(objClassType);
+                    // This creates the application registered under the Excel ProgID, which the
+                    // class keeps until QuitApplication. Under Mono, which cannot activate a type by
+                    // ProgID, it is the class carrying that ProgId.
+                    moExcelApp = Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
                 }
 
                 //Make the Excel window visible, if user wants so

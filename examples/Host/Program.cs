@@ -48,8 +48,20 @@ namespace Host
                     Console.WriteLine(path);
                     return 0;
                 }
+                case "excel":
+                {
+                    string path = "", err = "";
+                    var print = new CustomReportsInt.TransPrint(ref tools, int.Parse(args[1]), args[2]) { iShowExcel = 0 };
+                    if (print.PrintTrans(false, ref path, ref err) != 1)
+                    {
+                        Console.WriteLine(err);
+                        return 1;
+                    }
+                    Console.WriteLine(print.sSavedPath);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping | print TRANS_ID | print-pdf TRANS_ID DATE");
+                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping | print TRANS_ID | print-pdf TRANS_ID DATE | excel TRANS_ID TYPE_CODE");
                     return 2;
             }
         }
