@@ -336,7 +336,7 @@ namespace CustomReportsInt
                         oRep.LocalReport.DataSources.Add(new ReportDataSource(oDs1.DataSetName + "_" + oDs1.Tables[0].TableName, oDs1.Tables[0]));
                         // Row 0 of the layout table is the main RDLC because of the MAIN_RDLC
                         // descending order.
-                        oRep.LocalReport.ReportPath = this.oTools.ApplicationPath + " \\" + oDsXSDdet.Tables[2].Rows[0]["RDLC_FILE_NAME"].ToString();
+                        oRep.LocalReport.ReportPath = this.oTools.ApplicationPath + "\\" + oDsXSDdet.Tables[2].Rows[0]["RDLC_FILE_NAME"].ToString();
                         oRep.RefreshReport();
                     }
 
@@ -814,7 +814,7 @@ namespace CustomReportsInt
                     @" UM2.ADD2 ACK_ADD2, UM2.ADD3 ACK_ADD3, UM2.ADD4 ACK_ADD4, UM2.CITY ACK_CITY, " +
                     @" UM2.PIN ACK_PIN, UM2.PHONE ACK_PHONE, UM2.MOBILE ACK_MOBILE, UM2.FAX ACK_FAX, " +
                     @" UM2.DESIGNATION ACK_DESIG, UM2.ORIGIN_CODE ACK_ORG_CODE, " +
-                    @" DM.DISPLN_NAME CRE_DISPLN_NAME, DM1.DISPLN_NAME REL_DISPLN_NAME, DM2.DISPLN_NAME ACK_DISPLN_NAME " +
+                    @" DM.DISPLN_NAME CRE_DISPLN_NAME, DM2.DISPLN_NAME REL_DISPLN_NAME, DM1.DISPLN_NAME ACK_DISPLN_NAME " +
                     @" FROM TRANSMITTAL_MST TM INNER JOIN TRANSMITTAL_CATEGORY_MSTR TCM ON TM.TRANS_CATEGORY = TCM.TC_ID INNER JOIN TRANSMITTAL_TYPE_MSTR TTM ON TM.TRANS_TYPE_CODE = TTM.TRANS_CODE INNER JOIN USER_MSTR UM ON TM.CREATED_BY = UM.LOGIN_NAME LEFT OUTER JOIN DISCIPLINE_MSTR DM ON UM.DISPLN_CODE = DM.DISPLN_CODE LEFT OUTER JOIN DISCIPLINE_MSTR DM2 RIGHT OUTER JOIN USER_MSTR UM1 ON DM2.DISPLN_CODE = UM1.DISPLN_CODE ON TM.RELEASED_BY = UM1.LOGIN_NAME LEFT OUTER JOIN DISCIPLINE_MSTR DM1 RIGHT OUTER JOIN USER_MSTR UM2 ON DM1.DISPLN_CODE = UM2.DISPLN_CODE ON TM.INT_ACK_BY = UM2.LOGIN_NAME " +
                     @" WHERE TM.TRANS_ID = " + iTransId;
 
@@ -1153,7 +1153,7 @@ namespace CustomReportsInt
                         // stored release details stay as they are.
                         if (oDs.Tables[4].Rows.Count > 0 && oDsXSDdet.Tables[2].Rows.Count > 0)
                         {
-                            oDs.Tables[4].Rows[0]["REL_LOGIN_NAME"] = oDsXSDdet.Tables[2].Rows[0]["REL_LOGIN_NAME"];
+                            oDs.Tables[4].Rows[0]["RELEASED_BY"] = oDsXSDdet.Tables[2].Rows[0]["REL_LOGIN_NAME"];
                             oDs.Tables[4].Rows[0]["REL_USER_NAME"] = oDsXSDdet.Tables[2].Rows[0]["REL_USER_NAME"];
                             oDs.Tables[4].Rows[0]["REL_MAIL_ID"] = oDsXSDdet.Tables[2].Rows[0]["REL_MAIL_ID"];
                             oDs.Tables[4].Rows[0]["REL_STAFF_CODE"] = oDsXSDdet.Tables[2].Rows[0]["REL_STAFF_CODE"];

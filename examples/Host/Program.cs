@@ -60,8 +60,27 @@ namespace Host
                     Console.WriteLine(print.sSavedPath);
                     return 0;
                 }
+                case "custom-print":
+                {
+                    string err = "";
+                    var viewer = new Microsoft.Reporting.WinForms.ReportViewer();
+                    bool release = args.Length > 4;
+                    var print = new CustomReportsInt.cGetPrintData(Shared.Enumerators.ReportType.Transmittals, ref tools, ref viewer);
+                    if (print.GetTransData(int.Parse(args[1]), int.Parse(args[2]), release ? args[3] : "", release ? args[4] : "", ref err) != 1)
+                    {
+                        Console.WriteLine(err);
+                        return 1;
+                    }
+                    if (!release) return 0;
+                    string mime, encoding, extension; string[] streams; Microsoft.Reporting.WinForms.Warning[] warnings;
+                    string path = System.IO.Path.Combine(tools.ApplicationPath, "WRENCH TEMP", "Release " + args[1] + ".pdf");
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+                    System.IO.File.WriteAllBytes(path, viewer.LocalReport.Render("PDF", "", out mime, out encoding, out extension, out streams, out warnings));
+                    Console.WriteLine(path);
+                    return 0;
+                }
                 default:
-                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping | print TRANS_ID | print-pdf TRANS_ID DATE | excel TRANS_ID TYPE_CODE");
+                    Console.WriteLine("usage: Host.exe templates|rdlc-templates|template-map|field-mapping | print TRANS_ID | print-pdf TRANS_ID DATE | excel TRANS_ID TYPE_CODE | custom-print TRANS_ID STATUS [RELEASE_LOGIN RELEASE_DATE]");
                     return 2;
             }
         }
