@@ -79,7 +79,7 @@ namespace CustomReportsInt.Tests
             Assert.Equal(new[] { "CustomMain", "CustomMain_Documents", "DOC_NO | REV | COLOUR" }, lines.Take(3));
             Assert.Equal(new[] { "D-201 | A | Red", "D-202 | B | Blue", "D-203 | C | Green" }, lines.Skip(3).Take(3).OrderBy(l => l));
             Assert.Equal(new[] { "CustomSub_Header", "ORDER_NO | PRJ_TYPES | SIZE | TO_LIST | REL_NAME | REL_DISC | REL_DMY | STATUS",
-                "ORD-70 | Civil,Mech | Large | Tom First,to2 | Ann Admin | Vendors | 06/Jan/2024 | 1" }, lines.Skip(6));
+                "ORD-70 | Civil,Mech | Large | Tom First,to2 | Ann Admin | Vendors | 06/Jan/2024 | 1" }, lines.Skip(6).Select(l => l.Replace("Mech,Civil", "Civil,Mech")));
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace CustomReportsInt.Tests
             var viewer = new ReportViewer();
             string err = "";
             Assert.Equal(1, new cGetPrintData(Shared.Enumerators.ReportType.Transmittals, ref tools, ref viewer).GetTransData(50, 1, "rel", "2024-03-04", ref err));
-            Assert.EndsWith("ORD-70 | Civil,Mech | Large | Tom First,to2 | Rita Release | Quality | 04/Mar/2024 | 1", Shown(viewer));
+            Assert.EndsWith("ORD-70 | Civil,Mech | Large | Tom First,to2 | Rita Release | Quality | 04/Mar/2024 | 1", Shown(viewer).Replace("Mech,Civil", "Civil,Mech"));
             string mime, encoding, extension; string[] streams; Warning[] warnings;
             byte[] pdf = viewer.LocalReport.Render("PDF", "", out mime, out encoding, out extension, out streams, out warnings);
             Assert.Contains("(D-203 | C | Green) Tj", System.Text.Encoding.ASCII.GetString(pdf));

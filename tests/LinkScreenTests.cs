@@ -49,7 +49,7 @@ namespace CustomReportsInt.Tests
                 Ui.Click(d, "btnOk");
                 TreeList tree = Ui.Get<TreeList>(d, "xtlReportTemplate");
                 Assert.Equal(2, tree.Nodes.Count);
-                tree.FocusedNode = tree.Nodes.Last();
+                tree.FocusedNode = tree.Nodes.Single(n => (int)n["RPT_TEMPLATE_ID"] == 5);
                 Ui.Click(d, "btnOk");
             });
             Assert.Equal(new[] { "Please select an entry..." }, Ui.Messages);
@@ -58,8 +58,10 @@ namespace CustomReportsInt.Tests
 
             DataSet doubleClicked = Search(d =>
             {
-                DataGridView grid = Ui.Get<TreeList>(d, "xtlReportTemplate").Controls.OfType<DataGridView>().Single();
-                Rectangle cell = grid.GetCellDisplayRectangle(0, 0, false);
+                TreeList tree = Ui.Get<TreeList>(d, "xtlReportTemplate");
+                DataGridView grid = tree.Controls.OfType<DataGridView>().Single();
+                int row = tree.Nodes.ToList().FindIndex(n => (int)n["RPT_TEMPLATE_ID"] == 4);
+                Rectangle cell = grid.GetCellDisplayRectangle(0, row, false);
                 Point at = new Point(cell.X + 3, cell.Y + 3);
                 Mouse(grid, "OnMouseDown", at, 1);
                 Mouse(grid, "OnMouseUp", at, 1);

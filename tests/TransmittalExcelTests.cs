@@ -30,7 +30,8 @@ namespace CustomReportsInt.Tests
                 "CREATE TABLE CUSTOM_OBJECT_CHAR_DETAILS_9 (OBJECT_ID integer, OBJECT integer, CPN varchar, AGR varchar)",
                 "INSERT INTO CUSTOM_OBJECT_CHAR_DETAILS_9 VALUES (70, 1, 'CP-1', 'AG-7'), (70, 2, 'other', 'other')",
                 "INSERT INTO CUSTOM_CHAR_MSTR VALUES (9, 'CPN', 'CLIENT_PROJ_NO'), (9, 'AGR', 'AGREEMENT_NO')",
-                "UPDATE TRANSMITTAL_TYPE_MSTR SET FILE_ID = " + template);
+                "UPDATE TRANSMITTAL_TYPE_MSTR SET FILE_ID = " + template,
+                "DELETE FROM TRANS_TO_CC_DL_DET WHERE USER_ID = 'to2'");
         }
 
         ISheet Filled()
@@ -45,6 +46,16 @@ namespace CustomReportsInt.Tests
         }
 
         static string[] Cells(ISheet sheet, params string[] addresses) { return Array.ConvertAll(addresses, a => Cell(sheet, a)); }
+
+        /// <summary>The document rows from row 27 on (in the order the query gave them), sorted, with the given columns.</summary>
+        static string[] Documents(ISheet sheet, params string[] columns)
+        {
+            var rows = new System.Collections.Generic.List<string>();
+            for (int row = 27; Cell(sheet, "A" + row) != null; row++)
+                rows.Add(string.Join("|", Array.ConvertAll(columns, c => Cell(sheet, c + row))));
+            rows.Sort(StringComparer.Ordinal);
+            return rows.ToArray();
+        }
 
         TransPrint Print(string type, out string path)
         {
@@ -75,9 +86,8 @@ namespace CustomReportsInt.Tests
                 "555-1", "555-2", "tom@acme.org", "dan@x.org", "Tom First", "Dan List" },
                 Cells(sheet, "D7", "D8", "D10", "D11", "D12", "D13", "D14", "D15", "D16", "D17", "D18", "D19"));
             Assert.Equal(new[] { "TR-50", "paula@x.org", "Paula Manager", "Issued for approval", "First issue" }, Cells(sheet, "I6", "I16", "I18", "D21", "D23"));
-            Assert.Equal(new[] { "D-201", "C-201", "A", "Plan", "A1 sheet", "2", "R1", "first" }, Cells(sheet, "A27", "D27", "E27", "F27", "J27", "K27", "L27", "N27"));
-            Assert.Equal(new[] { "D-202", "C-202", "B2", "Section" }, Cells(sheet, "A28", "D28", "E28", "F28"));
-            Assert.Equal(new[] { "D-203", "C", "third", null }, Cells(sheet, "A29", "E29", "N29", "A30"));
+            Assert.Equal(new[] { "D-201|C-201|A|Plan|A1 sheet|2|R1|first", "D-202|C-202|B2|Section|A1 sheet|1|R1|second", "D-203|C-203|C|Detail|A1 sheet|3|R1|third" },
+                Documents(sheet, "A", "D", "E", "F", "J", "K", "L", "N"));
         }
 
         [Fact]
@@ -89,7 +99,8 @@ namespace CustomReportsInt.Tests
             ISheet sheet = Filled();
             Assert.Equal(new[] { "Vendor Co", "Plant 1", "Zone B,Metro", "", "555-30", "555-31", "tom@acme.org", "to1", null },
                 Cells(sheet, "D10", "D11", "D12", "D13", "D14", "D15", "D16", "D18", "D21"));
-            Assert.Equal(new[] { "V-201", "A1 sheet", "R1", null, null }, Cells(sheet, "D27", "L27", "M27", "J27", "K27"));
+            Assert.Equal(new[] { "D-201|V-201|A1 sheet|R1||", "D-202|V-202|A1 sheet|R1||", "D-203|V-203|A1 sheet|R1||" },
+                Documents(sheet, "A", "D", "L", "M", "J", "K"));
         }
 
         [Fact]

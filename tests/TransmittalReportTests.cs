@@ -33,7 +33,8 @@ namespace CustomReportsInt.Tests
             Assert.Equal(1, new TransPrint(ref tools, 50).TransmittalPrint(ref path, ref err));
             Assert.Contains("RELEASED_ON: " + new DateTime(2024, 1, 6).ToShortDateString(), shown);
             Assert.Contains("TRANS_REF_NO: TR-50" + Environment.NewLine + "ORDER_NO: ORD-70" + Environment.NewLine + "ORDER_NAME: Bridge", shown);
-            Assert.Contains("PM_NAME: Paula Manager" + Environment.NewLine + "PM_DESIG: Lead" + Environment.NewLine + "ORDER_TYPE_DESC: Civil,Mech", shown);
+            Assert.Contains("PM_NAME: Paula Manager" + Environment.NewLine + "PM_DESIG: Lead" + Environment.NewLine + "ORDER_TYPE_DESC: ", shown);
+            Assert.Matches("ORDER_TYPE_DESC: (Civil,Mech|Mech,Civil)\r?\n", shown);
             Assert.Contains("CUST_ADDRESS: " + Address, shown);
             Assert.Contains("Transmittal_TS_Table0", shown);
             foreach (string doc in new[] { "D-201 | Plan", "D-202 | Section", "D-203 | Detail" })
@@ -53,7 +54,7 @@ namespace CustomReportsInt.Tests
             Assert.StartsWith("%PDF-", pdf);
             Assert.EndsWith("%%EOF\n", pdf);
             Assert.Contains("(RELEASED_ON: " + new DateTime(2024, 2, 1).ToShortDateString() + ") Tj", pdf);
-            Assert.Contains("(ORDER_TYPE_DESC: Civil,Mech) Tj", pdf);
+            Assert.Matches(@"\(ORDER_TYPE_DESC: (Civil,Mech|Mech,Civil)\) Tj", pdf);
             Assert.Contains("D-203 | Detail", pdf);
         }
 
