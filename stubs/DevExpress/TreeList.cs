@@ -113,7 +113,30 @@ namespace DevExpress.XtraTreeList
 
     public class TreeList : Control, ISupportInitialize
     {
-        internal readonly DataGridView Grid = new DataGridView
+        /// <summary>
+        /// The grid that shows the nodes. It selects no row of its own accord: not when its window is
+        /// made, it is bound, or it gets the focus.
+        /// </summary>
+        internal class NodeGrid : DataGridView
+        {
+            internal bool Entering;
+
+            protected override void OnHandleCreated(EventArgs e) { Quietly(() => base.OnHandleCreated(e)); }
+            protected override void OnBindingContextChanged(EventArgs e) { Quietly(() => base.OnBindingContextChanged(e)); }
+            protected override void OnEnter(EventArgs e) { Quietly(() => base.OnEnter(e)); }
+            protected override void OnGotFocus(EventArgs e) { Quietly(() => base.OnGotFocus(e)); }
+
+            void Quietly(Action focus)
+            {
+                bool none = CurrentCell == null;
+                Entering = true;
+                focus();
+                if (none) { CurrentCell = null; ClearSelection(); }
+                Entering = false;
+            }
+        }
+
+        internal readonly NodeGrid Grid = new NodeGrid
         {
             Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, AllowUserToResizeRows = false,
             RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false,
@@ -293,7 +316,7 @@ namespace DevExpress.XtraTreeList
 
         void SyncSelection()
         {
-            if (filling) return;
+            if (filling || Grid.Entering) return;
             List<TreeListNode> now = Grid.SelectedRows.Cast<DataGridViewRow>().Select(r => (TreeListNode)r.Tag).ToList();
             if (now.SequenceEqual(Selection.List)) return;
             Selection.List.Clear();
@@ -303,7 +326,7 @@ namespace DevExpress.XtraTreeList
 
         void SyncFocus()
         {
-            if (filling) return;
+            if (filling || Grid.Entering) return;
             TreeListNode now = Grid.CurrentRow == null || Grid.CurrentCell == null ? null : (TreeListNode)Grid.CurrentRow.Tag;
             if (now == focused) return;
             focused = now;
