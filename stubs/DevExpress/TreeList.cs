@@ -75,22 +75,17 @@ namespace DevExpress.XtraTreeList
 
     public class CellValueChangedEventArgs : EventArgs
     {
-        internal CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value)
+        internal CellValueChangedEventArgs(TreeListColumn column, object value)
         {
-            Column = column; Node = node; Value = value;
+            Column = column; Value = value;
         }
         public TreeListColumn Column { get; }
-        public TreeListNode Node { get; }
         public object Value { get; }
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
-    public class NodeEventArgs : EventArgs
-    {
-        internal NodeEventArgs(TreeListNode node) { Node = node; }
-        public TreeListNode Node { get; }
-    }
+    public class NodeEventArgs : EventArgs { }
 
     public delegate void NodeEventHandler(object sender, NodeEventArgs e);
 
@@ -330,7 +325,7 @@ namespace DevExpress.XtraTreeList
             TreeListNode now = Grid.CurrentRow == null || Grid.CurrentCell == null ? null : (TreeListNode)Grid.CurrentRow.Tag;
             if (now == focused) return;
             focused = now;
-            AfterFocusNode?.Invoke(this, new NodeEventArgs(now));
+            AfterFocusNode?.Invoke(this, new NodeEventArgs());
         }
 
         bool CanEdit(TreeListColumn column)
@@ -349,7 +344,7 @@ namespace DevExpress.XtraTreeList
             if (!gridRow.Selected) { Grid.ClearSelection(); gridRow.Selected = true; }
             node.Row.Row[column.FieldName] = value;
             (column.ColumnEdit as RepositoryItemLookUpEdit)?.OnEditValueChanged();
-            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(column, node, value));
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(column, value));
         }
     }
 }

@@ -15,29 +15,23 @@ namespace Microsoft.Reporting.WinForms
     public class ReportDataSource
     {
         public ReportDataSource(string name, DataTable value) { Name = name; Value = value; }
-        public string Name { get; set; }
-        public object Value { get; set; }
+        public string Name { get; }
+        public object Value { get; }
     }
 
     public class ReportDataSourceCollection : Collection<ReportDataSource> { }
 
     public class ReportParameter
     {
-        public ReportParameter(string name, string value, bool visible) { Name = name; Value = value; Visible = visible; }
+        public ReportParameter(string name, string value, bool visible) { Name = name; Value = value; }
         public string Name { get; }
         public string Value { get; }
-        public bool Visible { get; }
     }
 
-    public class Warning
-    {
-        public string Message { get; set; }
-    }
+    public class Warning { }
 
     public class SubreportProcessingEventArgs : EventArgs
     {
-        internal SubreportProcessingEventArgs(string reportPath) { ReportPath = reportPath; }
-        public string ReportPath { get; }
         public ReportDataSourceCollection DataSources { get; } = new ReportDataSourceCollection();
     }
 
@@ -67,7 +61,7 @@ namespace Microsoft.Reporting.WinForms
             var lines = new List<string> { Path.GetFileNameWithoutExtension(ReportPath) };
             lines.AddRange(parameters.Select(p => p.Key + ": " + p.Value));
             var sources = new List<ReportDataSource>(DataSources);
-            var sub = new SubreportProcessingEventArgs(ReportPath);
+            var sub = new SubreportProcessingEventArgs();
             SubreportProcessing?.Invoke(this, sub);
             sources.AddRange(sub.DataSources);
             foreach (ReportDataSource source in sources)
