@@ -195,7 +195,6 @@ namespace CustomReportsInt
         public int TransmittalPrint( ref string sPathAndFileName, ref string rsErr)
         {
             int iRetVal = -1;
-            string sErr = "";
             string[] saSQL=new string[1]; 
             string[] saCommand = new string[4];
             string[] sErrs = new string[1];
