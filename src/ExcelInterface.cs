@@ -893,9 +893,8 @@ namespace CustomReportsInt
                         if (oExcel.GetColumnCount("A2", "IV65536", ref oTemp1, ref sErr) == WrenchExcelLink.ReturnCodes.Failure)
                             MessageBox.Show("Failed to get the no of columns.ERROR :" + sErr);
                         else
-                            oExcelValues = new object[Convert.ToInt32(oTemp1.ToString()), Convert.ToInt32(oTemp1.ToString())];
-                        // The array is square, sized from one count on both axes, so the number of
-                        // rows and the number of columns must each fit within that count.
+                            oExcelValues = new object[Math.Max(oDt.Rows.Count, Convert.ToInt32(oTemp1.ToString())), Convert.ToInt32(oTemp1.ToString())];
+                        // The array has one column per sheet column and a row for each table row.
                         iRow = 0;
                         //Loop through each row in the data table
                         foreach (DataRow oDr in oDt.Rows )
@@ -1486,12 +1485,12 @@ namespace CustomReportsInt
                     foreach (DataColumn oDC in oDtSourceData.Columns)
                     {
                         // Dates are written as text in the form day-abbreviated month-year,
-                        // followed by a 12-hour time without AM or PM. A DBNull date falls to the
+                        // followed by a 24-hour time. A DBNull date falls to the
                         // else branch and is written as "".
                         if (oDC.DataType == typeof(System.DateTime ) && odr[oDC.ColumnName] != System.DBNull.Value)
                         {
                             dt = (DateTime)odr[oDC.ColumnName];
-                            if (oExcel.SetCellValue(iRowcnt, iColcnt, dt.ToString ("dd-MMM-yyyy hh:mm"), ref sErr) != WrenchExcelLink.ReturnCodes.Success)
+                            if (oExcel.SetCellValue(iRowcnt, iColcnt, dt.ToString ("dd-MMM-yyyy HH:mm"), ref sErr) != WrenchExcelLink.ReturnCodes.Success)
                                 throw new System.Exception("Failed to set Value. ERROR : " + sErr);
                         }
                         else

@@ -816,12 +816,14 @@ namespace CustomReportsInt
 
                     // The detail table name is built from TABLE_ID. For example, TABLE_ID 3 reads
                     // CUSTOM_OBJECT_CHAR_DETAILS_3, and only rows for this project object are
-                    // taken.
+                    // taken. A characteristic that is not defined gets no query and stays empty.
+                    if (sCharField != string.Empty)
                     saSQL[0] = "*,SELECT  OBJECT_ID," + sCharField + " FROM " +
                                     " CUSTOM_OBJECT_CHAR_DETAILS_" + iCharTableId +
                                     " WHERE OBJECT=" + (int)Shared.Enumerators.CustomCharObjects.PROJECT +
                                     " AND OBJECT_ID=" + iProjId;
 
+                    if (sAgreementField != string.Empty)
                     saSQL[1] = "*,SELECT  OBJECT_ID," + sAgreementField + " FROM " +
                                     " CUSTOM_OBJECT_CHAR_DETAILS_" + iAgreementTableId +
                                     " WHERE OBJECT=" + (int)Shared.Enumerators.CustomCharObjects.PROJECT +
@@ -830,10 +832,10 @@ namespace CustomReportsInt
                     iRet = oTools.GetData(oTools.Native, saSQL, ref oDsCustDet, ref rsErr);
                     if (iRet == -1) throw new Exception();
 
-                    if (oDsCustDet != null && oDsCustDet.Tables.Count > 0 && oDsCustDet.Tables[0].Rows.Count > 0)
+                    if (oDsCustDet != null && oDsCustDet.Tables.Count > 1)
                     {
-                        sClientProjectNo = oDsCustDet.Tables[0].Rows[0][sCharField].ToString();
-                        sAgreementNo = oDsCustDet.Tables[1].Rows[0][sAgreementField].ToString();
+                        if (oDsCustDet.Tables[0].Rows.Count > 0) sClientProjectNo = oDsCustDet.Tables[0].Rows[0][sCharField].ToString();
+                        if (oDsCustDet.Tables[1].Rows.Count > 0) sAgreementNo = oDsCustDet.Tables[1].Rows[0][sAgreementField].ToString();
 
                     }
                 }
@@ -1047,7 +1049,9 @@ namespace CustomReportsInt
                         // the vendor or client address source and the first-user rule from
                         // sFormatCode.
                         iResult = getFormatCode(sTransmittalCode, ref sFormatCode, ref rsErr);
+                        if (iResult == -1) goto CleanUp;
                         iResult = TransUsers(bHideGui, iTransmittalID, ref sUsers, ref rsErr);
+                        if (iResult == -1) goto CleanUp;
                         // Client project and agreement numbers are only fetched for the CLIENT
                         // format, and only when the transmittal has an order.
                         if (sFormatCode == FILE_FORMAT2)
@@ -1745,6 +1749,7 @@ namespace CustomReportsInt
                 sDestFileName = sDestFileName + "\\TransmittalTemplate.xls";
 
                 iResult = oDocTools.Copy_File(iFileId, ref sDestFileName, ref rsErr);
+                if (iResult != 1) throw new Exception(rsErr);
 
                 // ShowFile 1 opens Excel visibly and 0 opens it hidden. Any other value starts no
                 // Excel before OpenWorkbook.
@@ -1950,7 +1955,13 @@ namespace CustomReportsInt
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                
+                if (ShowFile == 0)
+                {
+                    // A hidden instance is closed unsaved and quit, as nobody can see or close it.
+                    string sQuitErr = "";
+                    oExcel.CloseWorkbook(WrenchExcelLink.SaveMode.Abandon, ref sQuitErr);
+                    oExcel.QuitApplication(ref sQuitErr);
+                }
             }
 
 
@@ -1958,7 +1969,7 @@ namespace CustomReportsInt
 
         /// <summary>
         /// The menu variant fills the organisation details from the parameter rows matched by
-        /// P_NAME instead of the recipient fields. Failures are swallowed silently.
+        /// P_NAME instead of the recipient fields. Failures are shown as in the main fill.
         /// </summary>
         public void GenerateExcelTemplateFromMenu(DataSet oDsGeneralDetails, int ShowFile, DataSet oDsTransDetails, ref string rsErr)
         {
@@ -1985,6 +1996,7 @@ namespace CustomReportsInt
                 sDestFileName = sDestFileName + "\\TransmittalTemplate.xls";
 
                 iResult = oDocTools.Copy_File(iFileId, ref sDestFileName, ref rsErr);
+                if (iResult != 1) throw new Exception(rsErr);
 
                 if (ShowFile == 1)
                 {
@@ -2105,15 +2117,25 @@ namespace CustomReportsInt
 
                 oExcel.SaveWorkbook("", ref rsErr);
 
+                if (ShowFile == 0)
+                    oExcel.QuitApplication(ref rsErr);
+
             CleanUp:
 
                 return;
 
             }
 
-            catch (Exception)
+            catch (Exception Ex)
             {
-
+                MessageBox.Show(Ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (ShowFile == 0)
+                {
+                    // A hidden instance is closed unsaved and quit, as nobody can see or close it.
+                    string sQuitErr = "";
+                    oExcel.CloseWorkbook(WrenchExcelLink.SaveMode.Abandon, ref sQuitErr);
+                    oExcel.QuitApplication(ref sQuitErr);
+                }
             }
 
 

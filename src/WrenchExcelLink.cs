@@ -45,16 +45,16 @@ namespace CustomReportsInt
             /// Each outer edge gets this colour index in a separate call after its line style and
             /// weight are set.
             /// </summary>
-            public XlColorIndex BrdEdgeLeftColorIndex = XlColorIndex.xlColorIndexNone;
+            public XlColorIndex BrdEdgeLeftColorIndex = XlColorIndex.xlColorIndexAutomatic;
             public XlLineStyle BrdEdgeTopLineStyle = XlLineStyle.xlContinuous;
             public XlBorderWeight BrdEdgeTopWeight = XlBorderWeight.xlThin;
-            public XlColorIndex BrdEdgeTopColorIndex = XlColorIndex.xlColorIndexNone;
+            public XlColorIndex BrdEdgeTopColorIndex = XlColorIndex.xlColorIndexAutomatic;
             public XlLineStyle BrdEdgeBottomLineStyle = XlLineStyle.xlContinuous;
             public XlBorderWeight BrdEdgeBottomWeight = XlBorderWeight.xlThin;
-            public XlColorIndex BrdEdgeBottomColorIndex = XlColorIndex.xlColorIndexNone;
+            public XlColorIndex BrdEdgeBottomColorIndex = XlColorIndex.xlColorIndexAutomatic;
             public XlLineStyle BrdEdgeRightLineStyle = XlLineStyle.xlContinuous;
             public XlBorderWeight BrdEdgeRightWeight = XlBorderWeight.xlThin;
-            public XlColorIndex BrdEdgeRightColorIndex = XlColorIndex.xlColorIndexNone;
+            public XlColorIndex BrdEdgeRightColorIndex = XlColorIndex.xlColorIndexAutomatic;
             public XlLineStyle BrdInsideVerticalLineStyle = XlLineStyle.xlLineStyleNone;
         }
         /// <summary>

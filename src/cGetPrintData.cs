@@ -441,6 +441,13 @@ namespace CustomReportsInt
                                 if (!oAlTblIndex.Contains(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString())))
                                     oAlTblIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
                             }
+                            else
+                            {
+                                // A field missing from the transmittal data prints as "", as an
+                                // unmapped column does.
+                                oAlTblFldIndex.Add(-1);
+                                oAlFldNames.Add("");
+                            }
                         }
                         if (oDrCust == null)
                         {
@@ -463,10 +470,15 @@ namespace CustomReportsInt
                                 {
                                     oAlTblFldIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
                                     oAlFldNames.Add(oDrFldTblIndex["FIELD_NAME"].ToString());
+                                    oAlTblIndex.Sort();
+                                    if (!oAlTblIndex.Contains(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString())))
+                                        oAlTblIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
                                 }
-                                oAlTblIndex.Sort();
-                                if (!oAlTblIndex.Contains(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString())))
-                                    oAlTblIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
+                                else
+                                {
+                                    oAlTblFldIndex.Add(-1);
+                                    oAlFldNames.Add("");
+                                }
                             }
                         }
                         // An unmapped column gets -1 and an empty name, so the lists stay aligned

@@ -96,6 +96,20 @@ namespace CustomReportsInt.Tests
         }
 
         [Fact]
+        public void AMappedFieldThatTheTransmittalDataLacksPrintsEmptyAndTheOthersKeepTheirPlaces()
+        {
+            var viewer = new ReportViewer();
+            string err = "";
+            var print = new cGetPrintData(Shared.Enumerators.ReportType.Transmittals, ref tools, ref viewer);
+            Db.Exec("INSERT INTO RPT_ALL_FIELDS_LIST VALUES (1, 11, 'NO_SUCH_FIELD', '')", "UPDATE RPT_FIELD_MAP SET FIELD_ID = 11 WHERE XSD_FIELD_ID = 302");
+            Assert.Equal(1, print.GetTransData(50, 1, "rel", "2024-03-04", ref err));
+            Assert.Contains("D-202 |  | Blue", Shown(viewer));
+            Db.Exec("UPDATE RPT_FIELD_MAP SET DOCUMENT = NULL WHERE XSD_FIELD_ID = 303");
+            Assert.True(print.GetTransData(50, 1, "rel", "2024-03-04", ref err) == 1, err);
+            Assert.Contains("D-202 |  | " + Environment.NewLine, Shown(viewer));
+        }
+
+        [Fact]
         public void TheMultiRowRulesStopWithTheirMessages()
         {
             string err = "";
