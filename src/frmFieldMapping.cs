@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
@@ -619,6 +620,7 @@ namespace CustomReportsInt
 				}
 
 				// There is no record available to edit
+				iResult= -1;
 				if( oDsReportTemp == null ) goto NormalExit;
 				if( oDsReportTemp.Tables.Count == 0) goto NormalExit;
 				if( oDsReportTemp.Tables[0].Rows.Count == 0) goto NormalExit;
@@ -632,17 +634,18 @@ namespace CustomReportsInt
 				txtReportTemplateDescr.Text=oDsReportTemp.Tables[0].Rows[0]["RPT_TEMP_DESCR"].ToString();
 				iTemplateId=System.Convert.ToInt32(oDsReportTemp.Tables[0].Rows[0]["TEMPLATE_ID"].ToString());
 				iReportId=System.Convert.ToInt32(oDsReportTemp.Tables[0].Rows[0]["REPORT_ID"].ToString());
+				iResult=1;
 			}
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
+				iResult= -1;
 				goto NormalExit;
 			}
 
-			// Every path through NormalExit returns 1, including errors and an empty result. The
-			// -1 check in btnSelect_Click therefore never stops the load.
+			// An error, a cancelled search or an empty result returns -1, and btnSelect_Click
+			// then keeps what is loaded.
 			NormalExit:
-			iResult=1;
 			return iResult;
 		}
 
@@ -772,10 +775,11 @@ namespace CustomReportsInt
 		#endregion
 		
 		#region Save Mapping
-		private void SaveReportMapping()
+		private int SaveReportMapping()
 		{
 			//To save the values in RPT_FIELD_MAP.
 			int iResult = -1;
+			int iSaved = -1;
 			int iSel_Count=0;
 			int iXSDFieldID=0;
 			int iCLID=0;
@@ -1090,10 +1094,12 @@ namespace CustomReportsInt
 			}
 		
 			MessageBox.Show("Template mapping details are saved",this.oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
+			iSaved = 1;
 
 		NormalExit:
 			oTools.Msg();
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+			return iSaved;
 		}
 		#endregion
 		
@@ -1293,16 +1299,30 @@ namespace CustomReportsInt
 		{
 			try
 			{
-				// No is the default answer. Anything other than Yes closes without saving and
-				// without releasing a held lock.
+				// No is the default answer. Anything other than Yes closes without saving, and
+				// releases the lock that Edit took (Save is enabled only while it is held).
 				if(MessageBox.Show(string.Concat("Do you want to save the changes?"), this.oTools.ApplicationName, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk,MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+				{
+					if (tsmAdd.Enabled)
+						using (DbConnection oCon = SqlServer.SqlServerStandIn.Open(oTools.Native))
+						using (DbCommand oCmd = oCon.CreateCommand())
+						{
+							oCmd.CommandText = "UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY = NULL, LOCKED_ON = NULL WHERE RPT_TEMPLATE_ID = @id";
+							DbParameter oId = oCmd.CreateParameter();
+							oId.ParameterName = "id";
+							oId.Value = System.Convert.ToInt32(txtReportTemplateDescr.Tag);
+							oCmd.Parameters.Add(oId);
+							oCmd.ExecuteNonQuery();
+						}
 					return;
+				}
 
-				// The save runs only when a template's mapping has been loaded.
-				if (oDsXSDMapping.Tables.Count > 0 && oDsXSDMapping.Tables[0].Rows.Count > 0)
+				// The save runs only when a template's mapping has been loaded and its lock is
+				// held. A save that fails keeps the form open with the lock.
+				if (tsmAdd.Enabled && oDsXSDMapping.Tables.Count > 0 && oDsXSDMapping.Tables[0].Rows.Count > 0)
 				{
 					//To save the values in the table RPT_FIELD_MAP
-					SaveReportMapping();
+					if (SaveReportMapping() != 1) e.Cancel = true;
 				}
 
 
@@ -1317,8 +1337,9 @@ namespace CustomReportsInt
 		{
 			try
 			{
-				SaveReportMapping();
-				// After a save, Edit is enabled again, because the save released the lock.
+				// After a save, Edit is enabled again, because the save released the lock. A save
+				// that failed keeps the lock, so Save stays enabled.
+				if (SaveReportMapping() != 1) return;
 				btnEdit.Enabled=true;
 				tsmAdd.Enabled=false;
 				

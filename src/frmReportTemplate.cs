@@ -176,8 +176,8 @@ namespace CustomReportsInt
 		/// <summary>
 		/// Deletes the template in iTemplateId and then its attached file. FILE_ID is read from the
 		/// database before the delete, because the row is gone afterwards. The file is removed only
-		/// when the delete succeeded and FILE_ID is not zero. If the template row is missing,
-		/// iSField keeps its earlier value. Returns -1 on a fetch failure or a file removal
+		/// when the delete succeeded and FILE_ID is not zero. A missing template row or FILE_ID
+		/// leaves iSField at zero. Returns -1 on a fetch failure or a file removal
 		/// failure.
 		/// </summary>
 		private int fRemoveTemplate()
@@ -197,7 +197,8 @@ namespace CustomReportsInt
 					iRetValue= iRetVal;
 					return iRetValue;
 				}
-				if(oDsFile.Tables[0].Rows.Count>0)
+				iSField = 0;
+				if(oDsFile.Tables[0].Rows.Count>0 && oDsFile.Tables[0].Rows[0]["FILE_ID"] != DBNull.Value)
 				{
 					iSField = Convert.ToInt32(oDsFile.Tables[0].Rows[0]["FILE_ID"].ToString());
 				}
@@ -366,6 +367,11 @@ namespace CustomReportsInt
 			catch
 			{
 				return;
+			}
+			finally
+			{
+				oTools.Msg();
+				Cursor.Current = Cursors.Default;
 			}
 		}
 

@@ -152,7 +152,7 @@ namespace CustomReportsInt
             }
             catch (Exception ex)
             {
-                sMsg = ex.Message;
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return iRetVal;
             }
             iRetVal = 1;
@@ -338,7 +338,13 @@ namespace CustomReportsInt
                         MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
                     }
-                    fTemplateInsertion();
+                    // A template that was not saved keeps no stored file.
+                    if (fTemplateInsertion() != 1)
+                    {
+                        oDT.Remove_File(iret, ref sMsg);
+                        txtTemplateFile.Tag = 0;
+                        return;
+                    }
                     txtTemplateName.Text = "";
                     txtTemplateFile.Focus();
                     // The fields are cleared before closing; Tag is reset to 0 so a stale file id
@@ -353,30 +359,36 @@ namespace CustomReportsInt
                 }
                 else if (bFlagCheck && iTemplateId > 0)
                 {
+                    // The stored file is replaced only once the new one is stored and the template
+                    // refers to it.
+                    int iOldFileId = Convert.ToInt32(txtTemplateFile.Tag.ToString());
                     // "<File Attached...>" is the placeholder set by fDisplayTemplateDetails; any
                     // other text means the user browsed a new file, which replaces the stored one.
                     if (oTools.CompileSQL(txtTemplateFile.Text.ToString().Trim()) != "" && !txtTemplateFile.Text.ToString().Equals("<File Attached...>"))
                     {
-                        // A Tag of 0 means no file was stored yet, so there is nothing to remove
-                        // before adding the new file.
-                        if (Convert.ToInt32(txtTemplateFile.Tag.ToString()) != 0)
-                        {
-                            iik = oDT.Remove_File(Convert.ToInt32(txtTemplateFile.Tag.ToString()), ref sMsg);
-                            if (iik == -1)
-                            {
-                                MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                                return;
-                            }
-                        }
                         iik = oDT.Add_File(ref iret, txtTemplateFile.Text.ToString().Trim(), ref sMsg);
-                        txtTemplateFile.Tag = iret;
                         if (iik == -1)
                         {
                             MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
+                        txtTemplateFile.Tag = iret;
                     }
-                    fTemplateUpdation();
+                    if (fTemplateUpdation() != 1)
+                    {
+                        if (iret != 0) oDT.Remove_File(iret, ref sMsg);
+                        txtTemplateFile.Tag = iOldFileId;
+                        return;
+                    }
+                    // A Tag of 0 means no file was stored before, so there is nothing to remove.
+                    if (iret != 0 && iOldFileId != 0)
+                    {
+                        iik = oDT.Remove_File(iOldFileId, ref sMsg);
+                        if (iik == -1)
+                        {
+                            MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        }
+                    }
                     txtTemplateName.Text = "";
                     txtTemplateFile.Focus();
                     bCheck = false;
@@ -388,8 +400,11 @@ namespace CustomReportsInt
             {
                 MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            oTools.Msg();
-            Cursor.Current = Cursors.Default;
+            finally
+            {
+                oTools.Msg();
+                Cursor.Current = Cursors.Default;
+            }
         }
 
         private void frmReportTemplateDetails_Load(object sender, EventArgs e)

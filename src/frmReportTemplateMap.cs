@@ -332,12 +332,14 @@ namespace CustomReportsInt
                 RetRows = oTools.ExecuteSQL(oTools.Native, sSql, ref sFields, ref sMsg);
                 if (RetRows == -1)
                 {
+                    MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     retVal = RetRows;
                     goto PROC_EXIT;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 retVal = (-1);
                 goto PROC_EXIT;
             }
@@ -389,7 +391,7 @@ namespace CustomReportsInt
                 if (oTools.CompileSQL(txtRptTemplateDescription.Text.ToString().Trim()) == "")
                 {
                     MessageBox.Show("Please enter a Report Template Description ", oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                    txtReportId.Focus();
+                    txtRptTemplateDescription.Focus();
                     goto PROC_EXIT;
                 }
                 // Convert.ToInt32 throws if a Tag is still null because nothing was ever selected.
@@ -405,7 +407,7 @@ namespace CustomReportsInt
                 {
                     if (iCount == 0)
                     {
-                        fReportTemplateInsertion();
+                        if (fReportTemplateInsertion() != 1) goto PROC_EXIT;
                         txtReportId.Tag = 0;
                         txtReportId.Text = "";
                         txtReportId.Focus();
@@ -416,10 +418,10 @@ namespace CustomReportsInt
                         if (iCount > 0)
                         {
                             // The delete must run before the insert, otherwise the pair would
-                            // briefly have two rows and the next count would be wrong. The return
-                            // values of both calls are not checked.
-                            fReportTemplateDeletion();
-                            fReportTemplateInsertion();
+                            // briefly have two rows and the next count would be wrong. A failed
+                            // delete adds nothing, and a failed insert keeps the selection, so
+                            // saving again adds the mapping anew.
+                            if (fReportTemplateDeletion() != 1 || fReportTemplateInsertion() != 1) goto PROC_EXIT;
                             txtReportId.Tag = 0;
                             txtReportId.Text = "";
                             txtReportId.Focus();
@@ -503,7 +505,7 @@ namespace CustomReportsInt
                 {
                     if (iCount > 0)
                     {
-                        fReportTemplateDeletion();
+                        if (fReportTemplateDeletion() != 1) goto PROC_EXIT;
                         txtReportId.Tag = 0;
                         txtReportId.Text = "";
                         txtReportId.Focus();

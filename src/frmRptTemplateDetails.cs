@@ -111,9 +111,9 @@ namespace CustomReportsInt
                         oDs.Tables[0].AcceptChanges();
 
                         xtlReportTemplate.KeyFieldName = "TEMPLATE_Id";
-                        // The primary key needs TEMPLATE_ID to be unique. A template with two
-                        // detail rows makes this throw, and the catch below then returns -1.
-                        oDs.Tables[0].PrimaryKey = new DataColumn[] { oDs.Tables[0].Columns["TEMPLATE_ID"] };
+                        // Each row is one layout of a template, so the key is the template and its
+                        // layout file; a template with several layouts has several rows.
+                        oDs.Tables[0].PrimaryKey = new DataColumn[] { oDs.Tables[0].Columns["TEMPLATE_ID"], oDs.Tables[0].Columns["RDLC_FILE_ID"] };
                         xtlReportTemplate.DataSource = oDs.Tables[0].DefaultView;
                        
                         if (xtlReportTemplate.Nodes.Count > 0)

@@ -136,6 +136,8 @@ namespace CustomReportsInt.Tests
             Ui.Click(screen, "tsmAdd");
             Assert.Equal(new[] { "Cannot map the same data in to two columns" }, Ui.Messages);
             Assert.Equal(new[] { "101:1:0:0:0", "102:0:0:0:0", "103:0:1:8:1" }, Stored());
+            Assert.True(Ui.Get<ToolStripItem>(screen, "tsmAdd").Enabled);
+            Assert.False(Ui.Get<ToolStripItem>(screen, "btnEdit").Enabled);
         }
 
         [Fact]
@@ -148,6 +150,23 @@ namespace CustomReportsInt.Tests
             screen.Close();
             Assert.Equal(new[] { "Do you want to save the changes?", "Template mapping details are saved" }, Ui.Messages);
             Assert.Equal("102:2:0:0:0", Stored()[1]);
+        }
+
+        [Fact]
+        public void ClosingWithoutSavingReleasesTheLockAndOnlyTheLockHolderSaves()
+        {
+            Open();
+            Ui.Click(form, "btnEdit");
+            Ui.Answer(DialogResult.No);
+            form.Close();
+            Assert.Equal(DBNull.Value, Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Db.Exec("UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY = 'other'", "DELETE FROM RPT_FIELD_MAP WHERE XSD_FIELD_ID = 103");
+            Open();
+            Ui.Answer(DialogResult.Yes);
+            form.Close();
+            Assert.Equal(new[] { "Do you want to save the changes?", "Do you want to save the changes?" }, Ui.Messages);
+            Assert.Equal("other", Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Assert.Equal(new[] { "101:1:0:0:0", "102:0:0:0:0" }, Stored());
         }
     }
 }

@@ -168,14 +168,14 @@ namespace CustomReportsInt.Tests
         [Fact]
         public void TheLayoutTemplatesListShowsWhetherALayoutIsAttached()
         {
-            Db.Exec("INSERT INTO RPT_TEMPLATE_DET VALUES (1, 3, 1, 'a.rdlc'), (2, 0, 1, 'b.rdlc')");
+            Db.Exec("INSERT INTO RPT_TEMPLATE_DET VALUES (1, 3, 1, 'a.rdlc'), (1, 4, 0, 'a-sub.rdlc'), (2, 0, 1, 'b.rdlc')");
             var tools = Db.Tools();
             var screen = new frmRptTemplateDetails(ref tools);
             form = screen;
             screen.Show();
             Ui.Pump();
             DataGridView grid = Ui.Get<TreeList>(screen, "xtlReportTemplate").Controls.OfType<DataGridView>().Single();
-            Assert.Equal(new[] { "Layout A 1", "Layout B 0" },
+            Assert.Equal(new[] { "Layout A 1", "Layout A 1", "Layout B 0" },
                 grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).OrderBy(s => s));
         }
     }

@@ -190,6 +190,39 @@ namespace CustomReportsInt.Tests
         }
 
         [Fact]
+        public void RemovingATemplateWithoutAFileDeletesItAndNoOtherTemplatesFile()
+        {
+            int file = Store("b.doc", "b");
+            Db.Exec("INSERT INTO TEMPLATE_MST VALUES (1, NULL, 'Alpha', 0, 0, 0), (2, " + file + ", 'Beta', 0, 0, 0)");
+            var screen = Open();
+            Tree(screen).FocusedNode = Tree(screen).Nodes.Single(n => (string)n["TEMPLATE_NAME"] == "Alpha");
+            Ui.Answer(DialogResult.OK);
+            Ui.Click(screen, "tsmRemove");
+            Assert.Equal(new[] { "Are You Sure to Remove the selected Template?" }, Ui.Messages);
+            Assert.Equal("Beta", Db.Query("SELECT TEMPLATE_NAME FROM TEMPLATE_MST").Rows.Cast<DataRow>().Single()[0]);
+            Assert.Equal(1, Db.Query("SELECT * FROM FILE_STORE").Rows.Count);
+        }
+
+        [Fact]
+        public void AReplacementFileThatCannotBeStoredKeepsTheStoredOne()
+        {
+            int oldFile = Store("old.doc", "old");
+            Db.Exec("INSERT INTO TEMPLATE_MST VALUES (3, " + oldFile + ", 'Alpha', 1, 0, 0)");
+            var screen = Open();
+            Pick(screen, 0);
+            Ui.Then<frmReportTemplateDetails>(d =>
+            {
+                Ui.Get<TextBox>(d, "txtTemplateFile").Text = Path.Combine(folder, "missing.doc");
+                Ui.Click(d, "btnOk");
+                Ui.Click(d, "btnCancel");
+            });
+            Ui.Click(screen, "tsmProperties");
+            Assert.Single(Ui.Messages);
+            Assert.Equal("old", System.Text.Encoding.UTF8.GetString((byte[])Db.Query("SELECT F.FILE_DATA FROM TEMPLATE_MST T " +
+                "JOIN FILE_STORE F ON F.FILE_ID = T.FILE_ID WHERE T.TEMPLATE_ID = 3").Rows[0][0]));
+        }
+
+        [Fact]
         public void ViewWritesTheStoredFileForTheViewerAndCopyWritesItWhereTheUserSays()
         {
             int file = Store("view.doc", "stored text");
