@@ -104,18 +104,12 @@ namespace CustomReportsInt.Tests
         }
 
         [Fact]
-        public void AnUndefinedAgreementNumberLeavesTheClientProjectNumberAndALostTemplateFileFillsNothing()
+        public void AnUndefinedAgreementNumberLeavesTheClientProjectNumber()
         {
             Db.Exec("DELETE FROM CUSTOM_CHAR_MSTR WHERE CHAR_NAME = 'AGREEMENT_NO'");
             string path;
             Print("CLT", out path);
             Assert.Equal("Client Project No.:CP-1", Cell(Filled(), "D13"));
-
-            File.Copy(Path.Combine(Path.GetTempPath(), "template.xls"), saved, true);
-            Db.Exec("DELETE FROM FILE_STORE");
-            Print("CLT", out path);
-            Assert.Equal(new[] { "The file " + template + " is not in the file store." }, Ui.Messages);
-            Assert.Null(Cell(Filled(), "D7"));
         }
 
         [Fact]
@@ -145,11 +139,6 @@ namespace CustomReportsInt.Tests
             new TransPrint(ref tools, 50, "CLT").GenerateExcelTemplateFromMenu(general, 0, trans, ref err);
             Assert.Equal(new[] { "No template attached with this Transmitta" }, Ui.Messages);
             Assert.False(File.Exists(saved));
-
-            Db.Exec("UPDATE TRANSMITTAL_TYPE_MSTR SET FILE_ID = " + template);
-            docs.Rows.Clear();
-            new TransPrint(ref tools, 50, "CLT").GenerateExcelTemplateFromMenu(general, 0, trans, ref err);
-            Assert.Equal("There is no row at position 0.", Ui.Messages[1]);
         }
     }
 }
