@@ -420,6 +420,7 @@ namespace CustomReportsInt
                     // columns with a single counter.
                     foreach (DataColumn oDc in oDs1.Tables[0].Columns)
                     {
+                        int iEntries = oAlTblFldIndex.Count;
                         oTmpObj = oDc.ColumnName.ToUpper();
                         // The lookup is case-insensitive only on the XSD side, because the column
                         // name is upper-cased before Find.
@@ -440,13 +441,6 @@ namespace CustomReportsInt
                                 oAlTblIndex.Sort();
                                 if (!oAlTblIndex.Contains(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString())))
                                     oAlTblIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
-                            }
-                            else
-                            {
-                                // A field missing from the transmittal data prints as "", as an
-                                // unmapped column does.
-                                oAlTblFldIndex.Add(-1);
-                                oAlFldNames.Add("");
                             }
                         }
                         if (oDrCust == null)
@@ -474,16 +468,12 @@ namespace CustomReportsInt
                                     if (!oAlTblIndex.Contains(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString())))
                                         oAlTblIndex.Add(Convert.ToInt32(oDrFldTblIndex["TABLE_INDEX"].ToString()));
                                 }
-                                else
-                                {
-                                    oAlTblFldIndex.Add(-1);
-                                    oAlFldNames.Add("");
-                                }
                             }
                         }
-                        // An unmapped column gets -1 and an empty name, so the lists stay aligned
-                        // with the columns. The column then prints as an empty string.
-                        if (oDrCust == null)
+                        // A column that is unmapped, or whose field the transmittal data lacks,
+                        // gets -1 and an empty name, so the lists stay aligned with the columns.
+                        // The column then prints as an empty string.
+                        if (oAlTblFldIndex.Count == iEntries)
                         {
                             oAlTblFldIndex.Add(-1);
                             oAlFldNames.Add("");

@@ -639,7 +639,6 @@ namespace CustomReportsInt
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
-				iResult= -1;
 				goto NormalExit;
 			}
 

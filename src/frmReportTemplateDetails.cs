@@ -342,7 +342,6 @@ namespace CustomReportsInt
                     if (fTemplateInsertion() != 1)
                     {
                         oDT.Remove_File(iret, ref sMsg);
-                        txtTemplateFile.Tag = 0;
                         return;
                     }
                     txtTemplateName.Text = "";
