@@ -66,6 +66,8 @@ namespace CustomReportsInt.Tests
                 "FROM RPT_FIELD_MAP WHERE RPT_TEMPLATE_ID = 3 ORDER BY XSD_FIELD_ID").Rows.Cast<DataRow>().Select(r => (string)r[0]).ToArray();
         }
 
+        static object LockedBy() { return Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]; }
+
         [Fact]
         public void SelectingALinkListsItsLayoutFieldsWithTheirStoredMappingsReadOnly()
         {
@@ -84,7 +86,7 @@ namespace CustomReportsInt.Tests
         {
             var screen = Open();
             Ui.Click(screen, "btnEdit");
-            Assert.Equal("admin", Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Assert.Equal("admin", LockedBy());
             Assert.True(Ui.Get<TreeList>(screen, "xtlReportTemplate").OptionsBehavior.Editable);
             var first = form;
             var second = Open("other");
@@ -108,7 +110,7 @@ namespace CustomReportsInt.Tests
             Ui.Click(screen, "tsmAdd");
             Assert.Equal(new[] { "Template mapping details are saved" }, Ui.Messages);
             Assert.Equal(new[] { "101:1:0:0:0", "102:2:0:0:0", "103:0:1:8:0", "104:0:1:7:1" }, Stored());
-            Assert.Equal(DBNull.Value, Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Assert.Equal(DBNull.Value, LockedBy());
             Assert.True(Ui.Get<ToolStripItem>(screen, "btnEdit").Enabled);
         }
 
@@ -159,13 +161,13 @@ namespace CustomReportsInt.Tests
             Ui.Click(form, "btnEdit");
             Ui.Answer(DialogResult.No);
             form.Close();
-            Assert.Equal(DBNull.Value, Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Assert.Equal(DBNull.Value, LockedBy());
             Db.Exec("UPDATE RPT_TEMPLATE_MAP SET LOCKED_BY = 'other'", "DELETE FROM RPT_FIELD_MAP WHERE XSD_FIELD_ID = 103");
             Open();
             Ui.Answer(DialogResult.Yes);
             form.Close();
             Assert.Equal(new[] { "Do you want to save the changes?", "Do you want to save the changes?" }, Ui.Messages);
-            Assert.Equal("other", Db.Query("SELECT LOCKED_BY FROM RPT_TEMPLATE_MAP WHERE RPT_TEMPLATE_ID = 3").Rows[0][0]);
+            Assert.Equal("other", LockedBy());
             Assert.Equal(new[] { "101:1:0:0:0", "102:0:0:0:0" }, Stored());
         }
     }
