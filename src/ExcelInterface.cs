@@ -711,7 +711,7 @@ namespace CustomReportsInt
         /// Only checks that the name is one of the readable built-in properties. Excel is never
         /// queried, so the result does not depend on the open workbook.
         /// </summary>
-        private int Excel_ValidateValue_FileProperties(string vsContainer, ref int riTargetExits, ref string rsErr)
+        private int Excel_ValidateValue_FileProperties(string vsContainer, ref int riTargetExists, ref string rsErr)
         {
             int iMethodReturn = 1;
             int iMethodRetFailure = -1;
@@ -720,37 +720,37 @@ namespace CustomReportsInt
                 switch (vsContainer)
                 {
                     case "Application":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Author":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Comments":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "FullName":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Name":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Path":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "RevisionNumber":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Subject":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "Title":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     case "WriteReservedBy":
-                        riTargetExits = 1;
+                        riTargetExists = 1;
                         break;
                     default:
-                        riTargetExits = 0;
+                        riTargetExists = 0;
                         iMethodReturn = 0;
                         break;
                 }
@@ -1323,9 +1323,9 @@ namespace CustomReportsInt
                     MessageBox.Show("Failed to close the application. ERROR:" + sErr);
           
             }
-            catch (System.Exception ooo)
+            catch (System.Exception ex)
             {
-                rsErr =ooo.Message ;
+                rsErr =ex.Message ;
                 return -1;
             }
             finally

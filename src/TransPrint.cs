@@ -157,7 +157,7 @@ namespace CustomReportsInt
         /// Loads the TRANSMITTAL_MST row into oDsTransMittalDetails. It returns 1 even when no row
         /// exists, after telling the user, and -1 on any query failure.
         /// </summary>
-        private int GetTramsmittalDetails(int iTransId, ref DataSet oDsTrnsDetails, ref string rsErr)
+        private int GetTransmittalDetails(int iTransId, ref DataSet oDsTrnsDetails, ref string rsErr)
         {
             try
             {
@@ -1401,7 +1401,7 @@ namespace CustomReportsInt
 
             //Get the details of the current login once the trans has been released
 
-            if (GetTramsmittalDetails(iTransId, ref oDsTransMittalDetails, ref rsRetVal) != -1)
+            if (GetTransmittalDetails(iTransId, ref oDsTransMittalDetails, ref rsRetVal) != -1)
             {
                 // Table 1 always gets a query, even for an unreleased transmittal. There the
                 // LOGIN_NAME IS NULL query returns no rows but keeps the table in place, so the
@@ -1577,7 +1577,7 @@ namespace CustomReportsInt
                     sPhone = oDsCompleteDetails.Tables[0].Rows[0]["PHONE"].ToString();
                     sFax = oDsCompleteDetails.Tables[0].Rows[0]["FAX"].ToString();
 
-                    if (GetTramsmittalDetails(iTransId, ref oDsTransMittalDetails, ref rsRetVal) != -1)
+                    if (GetTransmittalDetails(iTransId, ref oDsTransMittalDetails, ref rsRetVal) != -1)
                     {
                         // The designation comes from the current login's row, which is queried
                         // only for a released transmittal. An unreleased one gets an empty

@@ -276,7 +276,7 @@ namespace CustomReportsInt
         private void CopyAttachedTemplateFile()
         {
             int iRetVal = -1;
-            int RocrdFileID = 0;
+            int iRecordFileId = 0;
             string RsErr = "";
             string sName = "";
 
@@ -295,14 +295,14 @@ namespace CustomReportsInt
             }
             try
             {
-                RocrdFileID = Convert.ToInt32(Convert.ToString(xtlReportTemplate.Selection[0]["FILE_ID"]).Trim());
-                if (RocrdFileID == 0)
+                iRecordFileId = Convert.ToInt32(Convert.ToString(xtlReportTemplate.Selection[0]["FILE_ID"]).Trim());
+                if (iRecordFileId == 0)
                 {
                     MessageBox.Show("No file is attached with the selected template", oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
                 DocumentTools lDocToolinstobj = new DocumentTools(ref oTools);
-                iRetVal = lDocToolinstobj.Copy_File(RocrdFileID, ref sName, ref RsErr);
+                iRetVal = lDocToolinstobj.Copy_File(iRecordFileId, ref sName, ref RsErr);
                 if (iRetVal != 1)
                 {
                     MessageBox.Show(RsErr, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);

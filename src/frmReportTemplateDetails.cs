@@ -307,8 +307,8 @@ namespace CustomReportsInt
         {
             Utilities.DocumentTools oDT = new Utilities.DocumentTools(ref oTools);
             string sMsg = "";
-            int iik = -1;
-            int iret = 0;
+            int iRetVal = -1;
+            int iFileId = 0;
             oTools.Msg("Saving template details...");
             Cursor.Current = Cursors.WaitCursor;
             try
@@ -331,9 +331,9 @@ namespace CustomReportsInt
                 // fTemplateInsertion can read the stored file id from the Tag.
                 if (bFlagCheck && iTemplateId == 0)
                 {
-                    iik = oDT.Add_File(ref iret, txtTemplateFile.Text.ToString().Trim(), ref sMsg);
-                    txtTemplateFile.Tag = iret;
-                    if (iik == -1)
+                    iRetVal = oDT.Add_File(ref iFileId, txtTemplateFile.Text.ToString().Trim(), ref sMsg);
+                    txtTemplateFile.Tag = iFileId;
+                    if (iRetVal == -1)
                     {
                         MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
@@ -341,7 +341,7 @@ namespace CustomReportsInt
                     // A template that was not saved keeps no stored file.
                     if (fTemplateInsertion() != 1)
                     {
-                        oDT.Remove_File(iret, ref sMsg);
+                        oDT.Remove_File(iFileId, ref sMsg);
                         return;
                     }
                     txtTemplateName.Text = "";
@@ -365,25 +365,25 @@ namespace CustomReportsInt
                     // other text means the user browsed a new file, which replaces the stored one.
                     if (oTools.CompileSQL(txtTemplateFile.Text.ToString().Trim()) != "" && !txtTemplateFile.Text.ToString().Equals("<File Attached...>"))
                     {
-                        iik = oDT.Add_File(ref iret, txtTemplateFile.Text.ToString().Trim(), ref sMsg);
-                        if (iik == -1)
+                        iRetVal = oDT.Add_File(ref iFileId, txtTemplateFile.Text.ToString().Trim(), ref sMsg);
+                        if (iRetVal == -1)
                         {
                             MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
-                        txtTemplateFile.Tag = iret;
+                        txtTemplateFile.Tag = iFileId;
                     }
                     if (fTemplateUpdation() != 1)
                     {
-                        if (iret != 0) oDT.Remove_File(iret, ref sMsg);
+                        if (iFileId != 0) oDT.Remove_File(iFileId, ref sMsg);
                         txtTemplateFile.Tag = iOldFileId;
                         return;
                     }
                     // A Tag of 0 means no file was stored before, so there is nothing to remove.
-                    if (iret != 0 && iOldFileId != 0)
+                    if (iFileId != 0 && iOldFileId != 0)
                     {
-                        iik = oDT.Remove_File(iOldFileId, ref sMsg);
-                        if (iik == -1)
+                        iRetVal = oDT.Remove_File(iOldFileId, ref sMsg);
+                        if (iRetVal == -1)
                         {
                             MessageBox.Show(sMsg, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
