@@ -822,7 +822,6 @@ namespace CustomReportsInt
         /// </summary>
         public static int CreateExcelFile(string sFileName, DataSet voDsExcelData, ref string rsErr)
         {
-            bool bIsWorkBookCreated = false;
             WrenchExcelLink oExcel;
             string sErr = string.Empty;
             object oTemp1 = null;
@@ -834,7 +833,6 @@ namespace CustomReportsInt
             try
             {
                 oExcel = new WrenchExcelLink();
-                bIsWorkBookCreated = false;
                 sErr = string.Empty;
                 oTemp1 = null;
                 try
@@ -846,7 +844,6 @@ namespace CustomReportsInt
                     //Invoke excel application
                     if (oExcel.StartExcel(WrenchExcelLink.ShowMode.Visible, ref sErr) != WrenchExcelLink.ReturnCodes.Success)
                         throw new System.Exception("Failed to run Excel. ERROR : " + sErr);
-                    bIsWorkBookCreated = true;
                     //Add the workbook to the excel
                     if (oExcel.AddNewWorkBook(ref sErr) != WrenchExcelLink.ReturnCodes.Success)
                         throw new System.Exception("Failed to add new  WorkBook. ERROR : " + sErr);

@@ -51,15 +51,6 @@ namespace CustomReportsInt
             int iStatus = 1;
             int iNoRdlc = 0;
             int iReportId = 0;
-            int[] iFldIndex = new int[9];
-            int[] iFldClId = new int[9];
-            int[] iFldChId = new int[9];
-            int[] iTableIndexes = new int[9];
-            string[] sFldNames = new string[9];
-            ArrayList oAlDocId = new ArrayList();
-            ArrayList oAlFldIndex = new ArrayList();
-            ArrayList oAlFldName = new ArrayList();
-            object oTmpObj = new object();
             string[] sSQL = new string[4];
             DataSet oDsXSDdet = new DataSet();
 
@@ -98,7 +89,7 @@ namespace CustomReportsInt
                 @"SELECT RTD.RDLC_FILE_ID,RTD.MAIN_RDLC,RDLC_FILE_NAME,B.XSD_NAME FROM RPT_TEMPLATE_MAP RTM INNER JOIN " +
                 @" RPT_TEMPLATE_DET RTD ON RTM.TEMPLATE_ID = RTD.TEMPLATE_ID INNER JOIN " +
                 @" (SELECT DISTINCT RDLC_FILE_ID,XSD_NAME FROM RPT_XSD_MST ) B " +
-                @" ON B.RDLC_FILE_ID = RTD.RDLC_FILE_ID WHERE RTM.REPORT_ID = " + (int)iReportId +
+                @" ON B.RDLC_FILE_ID = RTD.RDLC_FILE_ID WHERE RTM.REPORT_ID = " + iReportId +
                 " ORDER BY RTD.MAIN_RDLC DESC";
 
                 sSQL[3] = @"*," +
@@ -405,8 +396,6 @@ namespace CustomReportsInt
             ArrayList oAlTblIndex = new ArrayList();
 
             int[] iFldTblIndex = new int[9];
-            int[] iFldClId = new int[9];
-            int[] iFldChId = new int[9];
             int[] iTableIndexes = new int[9];
             string[] sFldNames = new string[9];
             try
@@ -485,8 +474,6 @@ namespace CustomReportsInt
                     {
 
                         iFldTblIndex = new int[oAlTblFldIndex.Count];
-                        iFldClId = new int[oAlTblFldIndex.Count];
-                        iFldChId = new int[oAlTblFldIndex.Count];
                         sFldNames = new string[oAlFldNames.Count];
 
                         iTableIndexes = new int[oAlTblIndex.Count];
@@ -633,8 +620,6 @@ namespace CustomReportsInt
             string sPrjTyp = "" ;
             string sDocTo = "";
             string sDocDl = "" ;
-            string sOrdTo = "";
-            string sOrdDl = ""; 
             string sCustCont = "" ;
             string sCustAdd = "";
             bool bRelDetails = false;

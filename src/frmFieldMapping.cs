@@ -434,7 +434,7 @@ namespace CustomReportsInt
 			//Fill the tree on the form with list data
 
 			//Variable declaration
-			int		iRow, iCnt, iResult = -1;
+			int		iResult = -1;
 			string[] sSql=new string[1];
 			xtlReportTemplate.Nodes.Clear();
 		
@@ -497,7 +497,7 @@ namespace CustomReportsInt
 			//Fill the tree on the form with list data
 
 			//Variable declaration
-			int		iRow, iCnt, iResult = -1;
+			int		iResult = -1;
 			string[] sSql=new string[1];
 			xtlReportTemplateCustomProperties.Nodes.Clear();
 		
@@ -784,7 +784,6 @@ namespace CustomReportsInt
 			int iCLID=0;
 			int iCHID=0;
 			int iDOCUMENT=0;
-			int iCustomPropMapId=0;
 			int iXSdFieldIdCustom=0;
 
 			string ssql=string.Empty;
@@ -918,7 +917,7 @@ namespace CustomReportsInt
 	                                                                                dsMapDetails.Tables[0].Columns["CUST_DOC_PROJ"] ,
 	                                                                            };
 						}
-						catch(Exception ex)
+						catch(Exception)
 						{
 							MessageBox.Show("Cannot map the same data in to two columns",this.oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 							goto NormalExit;
@@ -1004,7 +1003,7 @@ namespace CustomReportsInt
 							// combination stop the save.
 							dsMapDetails.Tables[0].PrimaryKey = new DataColumn[]{dsMapDetails.Tables[0].Columns["CL_ID"] , dsMapDetails.Tables[0].Columns["CH_ID"] , dsMapDetails.Tables[0].Columns["CUST_DOC_PROJ"]};
 						}
-						catch(Exception ex)
+						catch(Exception)
 						{
 							MessageBox.Show("Cannot map the same data in to two columns",this.oTools.ApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 							goto NormalExit;

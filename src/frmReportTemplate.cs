@@ -184,7 +184,6 @@ namespace CustomReportsInt
         {
             string[] sRetValues = new string[1];
 			string sErr="";
-			string sMsg="";
 			int iRetVal=-1;
 			int iRetValue=-1;
 			DataSet oDsFile=new DataSet();
@@ -233,9 +232,7 @@ namespace CustomReportsInt
 		public int fTemplateDeletion()
 		{
 			int iRetVal=-1;
-			string sMsg="";
 			string sErr="";
-			int iRow=0;
 			string[] sSelect=new string[2];
 			string[] sRetVal=new string[2];
 			try

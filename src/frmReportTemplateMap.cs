@@ -267,7 +267,6 @@ namespace CustomReportsInt
             int functionReturnValue = -1;
             int intmaxvalue = 0;
             string sMsg = "";
-            DataRow Dr;
             string[] sSql = new string[1];
             string[] sFields = new string[1];
             try
@@ -310,10 +309,8 @@ namespace CustomReportsInt
         {
             string[] sSql = new string[1];
             string[] sFields = new string[1];
-            string sSelRptId = "";
             string sMsg = "";
             string currentDate = "";
-            DataRow Dr = null;
             int RetRows = 0; int retVal = -1;
             try
             {
@@ -364,7 +361,6 @@ namespace CustomReportsInt
         /// </summary>
         private void btnOk_Click(object sender, System.EventArgs e)
         {
-            string sMsg = "";
             int iReturn = -1;
             int iCount = 0;
 
@@ -473,7 +469,6 @@ namespace CustomReportsInt
         /// </summary>
         private void btnDelete_Click(object sender, System.EventArgs e)
         {
-            string sMsg = "";
             int iReturn = -1;
             int iCount = 0;
 
