@@ -44,7 +44,6 @@ namespace CustomReportsInt
         DataSet oDsTransMittalDetails = null;
         private string sCustomValue = string.Empty;
         private Shared.Tools oTools;
-        private string sTransRefNo=string.Empty ;
         private string sTranId = string.Empty ;
         private DataSet oDsCustomCharValue = null ;
         private DataSet oDsTrans = new DataSet();
@@ -95,7 +94,7 @@ namespace CustomReportsInt
         private string sPMName = string.Empty;
         private string sPMDesg = string.Empty;
 
-        private string sTransRefNO=string.Empty;
+        private string sTransRefNo=string.Empty;
         string sCAddress = string.Empty ;
         string sProj_Custom1 = string.Empty;
         string sProj_Custom2 = string.Empty;
@@ -320,7 +319,7 @@ namespace CustomReportsInt
                             
                             if (oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString() != "")
                             {
-                                sTransRefNO = oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString();
+                                sTransRefNo = oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString();
                             }
 
                             if (oDsTrans.Tables[0].Rows[0]["ORDER_NO"].ToString() != "")
@@ -346,7 +345,7 @@ namespace CustomReportsInt
 
                         if (oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString() != "")
                         {
-                            sTransRefNO = oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString();
+                            sTransRefNo = oDsTrans.Tables[0].Rows[0]["TRANS_REF_NO"].ToString();
                         }
 
                         if (oDsTrans.Tables[0].Rows[0]["ORDER_NO"].ToString() != "")
@@ -487,7 +486,7 @@ namespace CustomReportsInt
 
                 r = oParams.NewRow();
                 r["P_NAME"] = "TRANS_REF_NO";
-                r["P_VALUE"] = sTransRefNO;
+                r["P_VALUE"] = sTransRefNo;
                 oParams.Rows.Add(r);
 
                 r = oParams.NewRow();
@@ -1133,7 +1132,7 @@ namespace CustomReportsInt
 
                         r = dtParams.NewRow();
                         r["P_NAME"] = "TRANSREF_NO";
-                        r["P_VALUE"] = sTransRefNO;
+                        r["P_VALUE"] = sTransRefNo;
                         dtParams.Rows.Add(r);
 
                         r = dtParams.NewRow();
