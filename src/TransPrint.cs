@@ -1955,12 +1955,7 @@ namespace CustomReportsInt
             {
                 MessageBox.Show(Ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 if (ShowFile == 0)
-                {
-                    // A hidden instance is closed unsaved and quit, as nobody can see or close it.
-                    string sQuitErr = "";
-                    oExcel.CloseWorkbook(WrenchExcelLink.SaveMode.Abandon, ref sQuitErr);
-                    oExcel.QuitApplication(ref sQuitErr);
-                }
+                    AbandonHiddenExcel();
             }
 
 
@@ -2129,12 +2124,7 @@ namespace CustomReportsInt
             {
                 MessageBox.Show(Ex.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 if (ShowFile == 0)
-                {
-                    // A hidden instance is closed unsaved and quit, as nobody can see or close it.
-                    string sQuitErr = "";
-                    oExcel.CloseWorkbook(WrenchExcelLink.SaveMode.Abandon, ref sQuitErr);
-                    oExcel.QuitApplication(ref sQuitErr);
-                }
+                    AbandonHiddenExcel();
             }
 
 
@@ -2144,6 +2134,17 @@ namespace CustomReportsInt
 
         #endregion
 
+
+        /// <summary>
+        /// Closes a hidden instance unsaved and quits it after a failed fill, as nobody can see or
+        /// close it.
+        /// </summary>
+        private void AbandonHiddenExcel()
+        {
+            string sQuitErr = "";
+            oExcel.CloseWorkbook(WrenchExcelLink.SaveMode.Abandon, ref sQuitErr);
+            oExcel.QuitApplication(ref sQuitErr);
+        }
 
         /// <summary>
         /// Function which gets the trans status
